@@ -88,10 +88,10 @@ namespace DBImportUtility
                                         + ", fldlngCustomerUniqueID = " + lCustomerUniqueID.ToString()
                                         + ", fldlngMailAddressUniqueID = " + lMailAddressUniqueID.ToString()
                                         + ", fldlngUnallocatedTech = 0"
-                                        + ", fldlngTransDate = " + string.Format("{0:yyyyddMM}", dateJobDateTime)
+                                        + ", fldlngTransDate = " + string.Format("{0:yyyyMMdd}", dateJobDateTime)
                                         + ", fldlngTransTime = " + string.Format("{0:HHmm}", dateJobDateTime)
-                                        + ",fldlngInvoiceOrRefundDate = " + string.Format("{0:yyyyddMM}", dateInvoicedDateTime)
-                                        + ",fldlngAgeingInvoiceDate = " + string.Format("{0:yyyyddMM}", dateInvoicedDateTime)
+                                        + ",fldlngInvoiceOrRefundDate = " + string.Format("{0:yyyyMMdd}", dateInvoicedDateTime)
+                                        + ",fldlngAgeingInvoiceDate = " + string.Format("{0:yyyyMMdd}", dateInvoicedDateTime)
                                         + ", fldcurrDebit = " + currDebit
                                         + " WHERE fldtxtSourceTableName = 'tblJob'"
                                         + " AND fldlngSourceTableID = " + lJobID);
@@ -150,10 +150,10 @@ namespace DBImportUtility
                                        + ", '" + SqlText(sInvoiceNumber) + "'"
                                        + ", 0,'" + SqlText(sOrderNumber) + "', '" + SqlText(sReferenceNumber) + "'"
                                        + ", 'DEBIT'"
-                                       + ", " + string.Format("{0:yyyyddMM}", dateJobDate) + ", " + string.Format("{0:HHmm}", dateJobTime)
-                                       + "," + string.Format("{0:yyyyddMM}", dateInvoicedDateTime)
-                                       + ", " + string.Format("{0:yyyyddMM}", dateInvoicedDateTime)
-                                       + ", " + string.Format("{0:yyyyddMM}", dateCreationDate) + ", " + string.Format("{0:HHmm}", dateCreationDate)
+                                       + ", " + string.Format("{0:yyyyMMdd}", dateJobDate) + ", " + string.Format("{0:HHmm}", dateJobTime)
+                                       + "," + string.Format("{0:yyyyMMdd}", dateInvoicedDateTime)
+                                       + ", " + string.Format("{0:yyyyMMdd}", dateInvoicedDateTime)
+                                       + ", " + string.Format("{0:yyyyMMdd}", dateCreationDate) + ", " + string.Format("{0:HHmm}", dateCreationDate)
                                        + ",0, 0, " + curJobQuoteValue
                                        + ", 0, " + lCreatedBy
                                        + ")");

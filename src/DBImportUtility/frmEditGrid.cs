@@ -222,8 +222,9 @@ namespace DBImportUtility
 
                 GetDataToGrid(grdDiagnostics, sSQL, false);
                 _iCompareType = 1;
-                // Sorting is not done here, so type 1 drops only customers that repeat on
-                // consecutive rows in the order the query returned them.
+                // Sorting on column 1, the branch unique ID, puts a customer reached by several
+                // flagged jobs on consecutive rows before the adjacent-row removal.
+                grdDiagnostics.Sort(C1.Win.C1FlexGrid.SortFlags.Ascending, 1);
                 RemoveDuplicatesOnGrid(grdDiagnostics, _iCompareType, 1, true);
 
                 sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + "FROM tblMailAddr INNER JOIN " + " tblJOB ON tblMailAddr.fldlngBranchUniqueID = tblJOB.fldlngInvoiceTo " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngInvoiceTo > 0";

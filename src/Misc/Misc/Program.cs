@@ -282,9 +282,6 @@ namespace EBSInterface
             // strips the last letter of "SELECT" and the query fails.
             SQL = SQL.Substring(0, SQL.Length - 1);
             SQL = SQL + " FROM tblMailAddr WHERE fldlngBranchUniqueID = " + lMailID.ToString();
-            // The shared DataSet is filled again on each call under the same table name. Rows from
-            // earlier calls stay in it, so Rows[0] is the first row ever loaded into
-            // "MailDetails", not necessarily the row for this lMailID.
             System.Data.DataSet ppDataSet = this.EBSDataSelect(SQL, "MailDetails");
             if (ppDataSet != null && ppDataSet.Tables["MailDetails"].Rows.Count > 0)
             {
@@ -354,8 +351,6 @@ namespace EBSInterface
                 }
                 SQL = SQL.Substring(0, SQL.Length - 1);
                 SQL = SQL + " FROM tblSuburbs WHERE fldlngBranchUniqueID = " + ppDataSet.Tables["MailDetails"].Rows[0][GetFieldNameOffset(TableFields, "fldlngSuburb")].ToString();
-                // Same rule as above: "SuburbDetails" builds up rows across calls on this
-                // instance.
                 System.Data.DataSet pp2DataSet = this.EBSDataSelect(SQL, "SuburbDetails");
                 if (pp2DataSet != null && pp2DataSet.Tables["SuburbDetails"].Rows.Count > 0)
                 {
@@ -417,8 +412,12 @@ namespace EBSInterface
             return "[" + (sName ?? string.Empty).Trim().Replace("]", "]]") + "]";
         }
 
+        /// <summary>
+        /// The named table is emptied first, so it holds only this query's rows.
+        /// </summary>
         public System.Data.DataSet EBSDataSelect(string sSQL, string sDataSetDef)
         {
+            if (this._dsData.Tables.Contains(sDataSetDef)) this._dsData.Tables[sDataSetDef].Clear();
             this._dAdapt = new System.Data.SqlClient.SqlDataAdapter(sSQL, this._cn);
             this._dAdapt.Fill(this._dsData, sDataSetDef);
             return this._dsData;

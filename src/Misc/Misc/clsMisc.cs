@@ -311,13 +311,13 @@ namespace Misc.Misc
         }
 
         /// <summary>
-        /// Non-digit characters give 0.
+        /// A digit gives its value, e.g. '5' gives 5; non-digit characters give 0.
         /// </summary>
         public static int               Val(char value)
         {
             if (Char.IsDigit(value))
             {
-                return Convert.ToInt32(value);
+                return (int)Char.GetNumericValue(value);
             }
             else return 0;
         }
