@@ -204,7 +204,7 @@ namespace C1.Win.C1FlexGrid
                 while (reader.Read())
                 {
                     object[] cells = new object[reader.FieldCount];
-                    reader.GetValues(cells);
+                    for (int i = 0; i < cells.Length; i++) cells[i] = reader.GetValue(i);
                     table.Add(cells);
                 }
             }
