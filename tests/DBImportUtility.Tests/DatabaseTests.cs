@@ -82,6 +82,27 @@ namespace DBImportUtility.Tests
         }
 
         [Fact]
+        public void MailAddressesAndEmployeeNamesAreReadForEachID()
+        {
+            using (clsEBSInterface EBS1 = new clsEBSInterface(_run.SqlConnection))
+            {
+                EBS1.EBSDataUpdate("INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000401, 'Darwin', 800)");
+                EBS1.EBSDataUpdate("INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000402, 'Sydney', 2000)");
+                EBS1.EBSDataUpdate("INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldintContactPerson, fldtxtTitle, fldtxtOtherName, fldtxtCustomerName, fldtxtCompanyName, fldtxtPOBox, fldlngSuburb) VALUES (70000411, 1, 'Mr', 'Sam', 'Lee', 'Acme', '12', 70000401)");
+                EBS1.EBSDataUpdate("INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldintContactPerson, fldintCompany, fldtxtCompanyName, fldtxtStreetNumber, fldtxtStreetName, fldlngSuburb) VALUES (70000412, 0, 1, 'Beta', '5', 'High St', 70000402)");
+                EBS1.EBSDataUpdate("INSERT INTO tblEmployee (fldlngBranchUniqueID, fldtxtFirstName, fldtxtLastName) VALUES (70000421, 'Ann', 'Ng')");
+                EBS1.EBSDataUpdate("INSERT INTO tblEmployee (fldlngBranchUniqueID, fldtxtFirstName, fldtxtLastName) VALUES (70000422, 'Bo', 'Li')");
+                Assert.Equal("Mr Sam Lee , Acme PO Box 12 Darwin 0800", EBS1.GetFullMailAddress(70000411, true, ""));
+                Assert.Equal("Beta  5 High St Sydney 2000", EBS1.GetFullMailAddress(70000412, true, ""));
+                Assert.Equal("Alias PO Box 12 Darwin 0800", EBS1.GetFullMailAddress(70000411, true, "Alias"));
+                Assert.Equal("", EBS1.GetFullMailAddress(70000499, true, ""));
+                Assert.Equal("Ann Ng", EBS1.GetEmployeeName(70000421));
+                Assert.Equal("Bo Li", EBS1.GetEmployeeName(70000422));
+                Assert.Equal("", EBS1.GetEmployeeName(70000499));
+            }
+        }
+
+        [Fact]
         public void BadStatementRaisesSqlException()
         {
             using (clsEBSInterface EBS1 = new clsEBSInterface(_run.SqlConnection))

@@ -45,6 +45,8 @@ namespace DBImportUtility.Tests
                 File.WriteAllText(Path.Combine(Folder, sName), File.ReadAllText(sFile).Replace("127.0.0.1,1433", "127.0.0.1," + iPort));
             }
             Environment.CurrentDirectory = Folder;
+            // Mono's file dialogs open in the last folder they used, else in the desktop folder.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             SqlConnection = "Data Source=127.0.0.1," + iPort + ";Initial Catalog=EBS07;User ID=sa;Password=EBSPc;";
 
             string sServer = typeof(RunFolder).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "SqlServer").Value;
@@ -82,8 +84,8 @@ namespace DBImportUtility.Tests
 
         /// <summary>
         /// Runs action on the UI thread. Each answer is offered the topmost form and says whether it is
-        /// the one it answers; an answer is taken off before it acts, so the dialogs it opens are
-        /// answered by the ones after it. Fails unless every answer was used.
+        /// the one it answers; it then acts from the message loop, so the dialogs it opens are answered
+        /// by the ones after it. Fails unless every answer was used.
         /// </summary>
         public void OnUi(Action action, params Answer[] answers)
         {
@@ -94,10 +96,24 @@ namespace DBImportUtility.Tests
             {
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
                 timer.Interval = 50;
+                HashSet<Form> answered = new HashSet<Form>();
                 timer.Tick += (sender, e) =>
                 {
                     Form top = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Visible);
-                    if (top != null && queue.Count > 0 && queue.Peek().For(top)) queue.Dequeue().Do(top);
+                    if (top == null || answered.Contains(top) || queue.Count == 0 || !queue.Peek().For(top)) return;
+                    answered.Add(top);
+                    Answer answer = queue.Dequeue();
+                    top.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            answer.Do(top);
+                        }
+                        catch (Exception failure)
+                        {
+                            Messages.Add(failure.ToString());
+                        }
+                    }));
                 };
                 timer.Start();
                 try
@@ -114,7 +130,8 @@ namespace DBImportUtility.Tests
                     done.Set();
                 }
             });
-            Assert.True(done.Wait(TimeSpan.FromMinutes(3)), "The UI did not finish; answers left: " + queue.Count);
+            Assert.True(done.Wait(TimeSpan.FromMinutes(1)), "The UI did not finish; answers left: " + queue.Count + "; open: " +
+                string.Join(", ", Application.OpenForms.Cast<Form>().Select(form => form.GetType().Name + " " + form.Text)) + "; " + string.Join("; ", Messages));
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
             Assert.Empty(queue);
         }
