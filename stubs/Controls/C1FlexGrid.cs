@@ -104,6 +104,7 @@ namespace C1.Win.C1FlexGrid
             get { return _grid.Columns.Count; }
             set
             {
+                if (value <= _grid.LeftCol) _grid.LeftCol = 0;
                 while (_grid.Columns.Count > value) _grid.Columns.RemoveAt(_grid.Columns.Count - 1);
                 while (_grid.Columns.Count < value) _grid.Columns.Add(new Column(_grid));
                 for (int i = 0; i < _grid.Cells.Count; i++)
@@ -130,6 +131,7 @@ namespace C1.Win.C1FlexGrid
         private string _sColumnInfo;
         private bool _bRedraw = true;
         private int _iTopRow;
+        internal int LeftCol;
         private TextBox _txtEditor;
         private int _iEditRow, _iEditCol;
 
@@ -222,7 +224,7 @@ namespace C1.Win.C1FlexGrid
             StringBuilder sb = new StringBuilder();
             for (int iRow = (flags & FileFlags.IncludeFixedCells) != 0 ? 0 : Rows.Fixed; iRow < Cells.Count; iRow++)
             {
-                sb.Append(string.Join(sColSep, Cells[iRow].Select(cell => Quote(Text(cell), sColSep, sRowSep))));
+                sb.Append(string.Join(sColSep, Cells[iRow].Select(cell => Quote(CellText(cell), sColSep, sRowSep))));
                 sb.Append(sRowSep);
             }
             File.WriteAllText(sFileName, sb.ToString());
@@ -244,7 +246,7 @@ namespace C1.Win.C1FlexGrid
         {
             for (int iCol = 0; iCol < Columns.Count; iCol++)
             {
-                Columns[iCol].Width = 20 + Cells.Select(cells => TextRenderer.MeasureText(Text(cells[iCol]), Font).Width).DefaultIfEmpty(45).Max();
+                Columns[iCol].Width = 20 + Cells.Select(cells => TextRenderer.MeasureText(CellText(cells[iCol]), Font).Width).DefaultIfEmpty(45).Max();
             }
             Invalidate();
         }
@@ -259,21 +261,21 @@ namespace C1.Win.C1FlexGrid
                 cells.CopyTo(row, 0);
                 Cells.Add(row);
             }
-            _iTopRow = 0;
+            _iTopRow = LeftCol = 0;
             Invalidate();
         }
 
         private static int CompareCells(object a, object b)
         {
             double dA, dB;
-            bool bA = double.TryParse(Text(a), NumberStyles.Float, CultureInfo.InvariantCulture, out dA);
-            bool bB = double.TryParse(Text(b), NumberStyles.Float, CultureInfo.InvariantCulture, out dB);
+            bool bA = double.TryParse(CellText(a), NumberStyles.Float, CultureInfo.InvariantCulture, out dA);
+            bool bB = double.TryParse(CellText(b), NumberStyles.Float, CultureInfo.InvariantCulture, out dB);
             if (bA && bB) return dA.CompareTo(dB);
             if (bA != bB) return bA ? -1 : 1;
-            return string.Compare(Text(a), Text(b), StringComparison.OrdinalIgnoreCase);
+            return string.Compare(CellText(a), CellText(b), StringComparison.OrdinalIgnoreCase);
         }
 
-        private static string Text(object cell)
+        private static string CellText(object cell)
         {
             return Convert.ToString(cell, CultureInfo.InvariantCulture);
         }
@@ -331,7 +333,7 @@ namespace C1.Win.C1FlexGrid
 
         private Rectangle CellBounds(int iRow, int iCol)
         {
-            int x = Columns.Take(iCol).Sum(column => column.Width);
+            int x = Columns.Skip(LeftCol).Take(iCol - LeftCol).Sum(column => column.Width);
             int y = (iRow < Rows.Fixed ? iRow : iRow - _iTopRow) * RowHeight;
             int iWidth = ExtendLastCol && iCol == Columns.Count - 1 ? Math.Max(Columns[iCol].Width, ClientSize.Width - x) : Columns[iCol].Width;
             return new Rectangle(x, y, iWidth, RowHeight);
@@ -344,21 +346,23 @@ namespace C1.Win.C1FlexGrid
             for (int iRow = 0; iRow < Cells.Count; iRow++)
             {
                 if (iRow >= Rows.Fixed && iRow < Rows.Fixed + _iTopRow) continue;
-                for (int iCol = 0; iCol < Columns.Count; iCol++)
+                for (int iCol = LeftCol; iCol < Columns.Count; iCol++)
                 {
                     Rectangle bounds = CellBounds(iRow, iCol);
                     if (bounds.Top > ClientSize.Height) return;
                     if (iRow < Rows.Fixed) e.Graphics.FillRectangle(SystemBrushes.Control, bounds);
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, bounds);
-                    TextRenderer.DrawText(e.Graphics, Text(Cells[iRow][iCol]), Font, bounds, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    TextRenderer.DrawText(e.Graphics, CellText(Cells[iRow][iCol]), Font, bounds, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
                 }
             }
         }
 
+        /// <summary>The wheel scrolls the rows below the fixed ones; with Shift held it scrolls the columns.</summary>
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
-            _iTopRow = Math.Max(0, Math.Min(Cells.Count - Rows.Fixed - 1, _iTopRow - Math.Sign(e.Delta) * 3));
+            if ((ModifierKeys & Keys.Shift) != 0) LeftCol = Math.Max(0, Math.Min(Columns.Count - 1, LeftCol - Math.Sign(e.Delta)));
+            else _iTopRow = Math.Max(0, Math.Min(Cells.Count - Rows.Fixed - 1, _iTopRow - Math.Sign(e.Delta) * 3));
             Invalidate();
         }
 
@@ -367,12 +371,12 @@ namespace C1.Win.C1FlexGrid
         {
             base.OnMouseDoubleClick(e);
             int iRow = e.Y / RowHeight < Rows.Fixed ? e.Y / RowHeight : e.Y / RowHeight + _iTopRow;
-            int iCol = 0;
+            int iCol = LeftCol;
             while (iCol < Columns.Count && CellBounds(iRow, iCol).Right <= e.X) iCol++;
             if (iRow < Rows.Fixed || iRow >= Cells.Count || iCol >= Columns.Count) return;
             _iEditRow = iRow;
             _iEditCol = iCol;
-            _txtEditor = new TextBox { Bounds = CellBounds(iRow, iCol), Text = Text(Cells[iRow][iCol]) };
+            _txtEditor = new TextBox { Bounds = CellBounds(iRow, iCol), Text = CellText(Cells[iRow][iCol]) };
             _txtEditor.Leave += (sender, args) => EndEdit();
             _txtEditor.KeyDown += (sender, args) => { if (args.KeyCode == Keys.Enter) EndEdit(); };
             Controls.Add(_txtEditor);
