@@ -357,6 +357,12 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+        }
+
         /// <summary>The wheel scrolls the rows below the fixed ones; with Shift held it scrolls the columns.</summary>
         protected override void OnMouseWheel(MouseEventArgs e)
         {
