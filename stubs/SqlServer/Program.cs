@@ -286,7 +286,7 @@ class Session
         sSql = Regex.Replace(sSql, @"\[dbo\]\.|\bdbo\.", "", ic);
         sSql = Regex.Replace(sSql, @"\[int\]\s*IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "INTEGER PRIMARY KEY AUTOINCREMENT", ic);
         sSql = Regex.Replace(sSql, @"\bON\s+\[PRIMARY\]", "", ic);
-        sSql = Regex.Replace(sSql, @"\bmaster\.\.sysdatabases\b|\bsys\.databases\b", "(" + string.Join(" UNION ALL ", Databases().Select(s => "SELECT '" + s + "' AS name")) + ")", ic);
+        sSql = Regex.Replace(sSql, @"\bmaster\.\.sysdatabases\b|\bsys\.databases\b", m => "(" + string.Join(" UNION ALL ", Databases().Select(s => "SELECT '" + s + "' AS name")) + ")", ic);
         sSql = Regex.Replace(sSql, @"\bsysobjects\b", "(SELECT rowid AS id, name FROM sqlite_master WHERE type = 'table')", ic);
         sSql = Regex.Replace(sSql, @"\bobject_id\s*\(\s*'\[?(\w+)\]?'\s*\)", "(SELECT rowid FROM sqlite_master WHERE name = '$1')", ic);
         sSql = Regex.Replace(sSql, @"\bOBJECTPROPERTY\s*\([^)]*\)", "1", ic);
