@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using EBSInterface;
 using Misc.Misc;
 using Xunit;
 
@@ -15,14 +14,6 @@ namespace DBImportUtility.Tests
         public GridTests(RunFolder run)
         {
             _run = run;
-        }
-
-        private void Update(string sSql)
-        {
-            using (clsEBSInterface EBS1 = new clsEBSInterface(_run.SqlConnection))
-            {
-                EBS1.EBSDataUpdate(sSql);
-            }
         }
 
         /// <summary>Shows the grid form, reads its grid with check and closes it.</summary>
@@ -52,7 +43,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void PipeExportOfPropertyCommentsHasTheirLineBreaksRemoved()
         {
-            Update("INSERT INTO tblPropertyComments (fldlngBranchUniqueID, fldlngPropertyID, fldmemComment) VALUES (70000901, 70000621, 'Line one\r\ntwo')");
+            _run.Update("INSERT INTO tblPropertyComments (fldlngBranchUniqueID, fldlngPropertyID, fldmemComment) VALUES (70000901, 70000621, 'Line one\r\ntwo')");
             string sConfig = File.ReadAllText(clsMisc.Instance.DefaultIniFile);
             string sSaved = Path.Combine(_run.Folder, "PropertyComments.txt");
             clsMisc.Instance.IniWriteValue("EBSPc2", "ExportUsingPipe", "1");
@@ -75,7 +66,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void TimesComeOutAsHoursAndMinutes()
         {
-            Update("INSERT INTO tblJOB (fldtxtJobNumber, fldtimStartTime, fldtimFinishTime) VALUES ('J-TIME', '2026-12-01 08:30:00', 'soon')");
+            _run.Update("INSERT INTO tblJOB (fldtxtJobNumber, fldtimStartTime, fldtimFinishTime) VALUES ('J-TIME', '2026-12-01 08:30:00', 'soon')");
             frmEditGrid EditGrid = new frmEditGrid { SqlQuery = "SELECT fldtxtJobNumber, fldtimStartTime, fldtimFinishTime FROM tblJOB WHERE fldtxtJobNumber = 'J-TIME'" };
             Show(EditGrid, Grid => Assert.Equal(new object[] { "J-TIME", "08:30", "01:30" }, Enumerable.Range(0, 3).Select(i => Grid[1, i])), "btnGetData");
         }
@@ -83,7 +74,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void RemoveDuplicatesDropsJobNumbersInTheDatabaseAndRefusesOtherData()
         {
-            Update("INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber) VALUES (70000951, 'J-DUP')");
+            _run.Update("INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber) VALUES (70000951, 'J-DUP')");
             string sFile = Path.Combine(_run.Folder, "Jobs.csv");
             File.WriteAllText(sFile, "a,b,c,d,e,f,g,fldtxtJobNumber\r\n,,,,,,,J-DUP\r\n,,,,,,,J-FRESH\r\n,,,,,,,J-DUP\r\n");
             _run.OnUi(() => new frmEditGrid { InputFilename = sFile, SqlConnection = _run.SqlConnection, CompareType = 2 }.ShowDialog(),

@@ -38,14 +38,6 @@ namespace DBImportUtility.Tests
             }
         }
 
-        private void Update(params string[] statements)
-        {
-            using (clsEBSInterface EBS1 = new clsEBSInterface(_run.SqlConnection))
-            {
-                foreach (string sSql in statements) EBS1.EBSDataUpdate(sSql);
-            }
-        }
-
         private string NewFile(string sName, string sText = null)
         {
             string sFile = Path.Combine(_run.Folder, Guid.NewGuid().ToString("N") + sName);
@@ -56,7 +48,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void ExportWritesTheTableAsCsv()
         {
-            Update("INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldtxtCustomerName) VALUES (70000501, 'P-EXPORT', 'Brown, Jo')");
+            _run.Update("INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldtxtCustomerName) VALUES (70000501, 'P-EXPORT', 'Brown, Jo')");
             string sFile = NewFile("Customer.csv");
             _run.OnUi(() => Press("tblCustomer", "btnExport"),
                 RunFolder.Press<frmEditGrid>("btnGetData", "btnClose"), RunFolder.FileName(sFile), _run.Ok());
@@ -68,7 +60,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void FlaggedJobExportWritesTheirCustomersContactsAndSuburbsOnce()
         {
-            Update("INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000601, 'Flagton', 800)",
+            _run.Update("INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000601, 'Flagton', 800)",
                 "INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000602, 'Plainville', 900)",
                 "INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldtxtCustomerName, fldlngSuburb) VALUES (70000611, 'Payer', 70000601)",
                 "INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldlngSuburb) VALUES (70000621, 'P-FLAG-1', 70000601)",
@@ -93,7 +85,7 @@ namespace DBImportUtility.Tests
         [Fact]
         public void ImportWithRemoveDuplicatesPutsInOnlyNewCustomers()
         {
-            Update("INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber) VALUES (70000701, 'P-HAVE')");
+            _run.Update("INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber) VALUES (70000701, 'P-HAVE')");
             string sFile = NewFile("Customers.csv", "fldtxtCustomerName,fldtxtPropertyNumber,fldtxtStreetName\r\nSmith,P-HAVE,A St\r\nJones,P-NEW,B St\r\n");
             _run.OnUi(() => Press("tblCustomer", "btnImport"), RunFolder.FileName(sFile),
                 RunFolder.Press<frmEditGrid>("btnRemoveDuplicates", "btnClose"), _run.Ok(), _run.Ok());

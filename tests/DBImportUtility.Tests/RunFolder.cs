@@ -165,6 +165,15 @@ namespace DBImportUtility.Tests
             });
         }
 
+        /// <summary>Runs statements through the project's database interface.</summary>
+        public void Update(params string[] statements)
+        {
+            using (EBSInterface.clsEBSInterface EBS1 = new EBSInterface.clsEBSInterface(SqlConnection))
+            {
+                foreach (string sSql in statements) EBS1.EBSDataUpdate(sSql);
+            }
+        }
+
         public static T Field<T>(object owner, string sName)
         {
             return (T)owner.GetType().GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
