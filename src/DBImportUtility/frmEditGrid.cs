@@ -137,7 +137,7 @@ namespace DBImportUtility
             // separator. The diagnostics grids are always saved comma-separated.
             if (Misc.Misc.StringConversionExtensions.ToInt(Misc.Misc.clsMisc.Instance.IniReadValue("EBSPc2", "ExportUsingPipe")) != 0)
             {
-                grdData.ClipSeparators = "|;";
+                grdData.ClipSeparators = "|\n";
                 grdData.SaveGrid(SFD.FileName, C1.Win.C1FlexGrid.FileFormatEnum.TextCustom, C1.Win.C1FlexGrid.FileFlags.IncludeFixedCells);
             }
             else
@@ -247,16 +247,16 @@ namespace DBImportUtility
                 sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngRealEstateID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngCustuID > 0";
 
                 GetDataToGrid(grdDiagnostics2, sSQL, true);
-                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngTenantID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngContactID > 0";
+                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngTenantID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngCustuID > 0";
 
                 GetDataToGrid(grdDiagnostics2, sSQL, true);
-                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngMailAddruID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngContactID > 0";
+                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngMailAddruID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngCustuID > 0";
 
                 GetDataToGrid(grdDiagnostics2, sSQL, true);
-                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngSiteContactID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngContactID > 0";
+                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngSiteContactID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngCustuID > 0";
 
                 GetDataToGrid(grdDiagnostics2, sSQL, true);
-                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngInvoiceToID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngContactID > 0";
+                sSQL = "SELECT tblMailAddr.fldlngUniqueID, tblMailAddr.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.MailAddrFields + " FROM tblMailAddr INNER JOIN " + " tblCustomer ON tblMailAddr.fldlngBranchUniqueID = tblCustomer.fldlngInvoiceToID " + " INNER JOIN " + " tblJOB ON tblCustomer.fldlngBranchUniqueID = tblJOB.fldlngCustuID " + " WHERE (tblJOB.fldlngFlags & 0x0008 > 0) AND tblJOB.fldlngCustuID > 0";
 
                 GetDataToGrid(grdDiagnostics2, sSQL, true);
                 // Sorting on column 1, the branch unique ID, puts repeated contacts from the
@@ -282,8 +282,8 @@ namespace DBImportUtility
                     // The cell text is placed directly into the SQL, so an empty suburb cell
                     // produces an invalid WHERE clause.
                     sSQL = "SELECT tblSuburbs.fldlngUniqueID, tblSuburbs.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.SuburbFields + " FROM tblSuburbs " + " WHERE (tblSuburbs.fldlngBranchUniqueID = " + grdDiagnostics[i, iColumnOffset].ToString() + ")";
-                    // The first customer row starts the suburb grid fresh; every later lookup,
-                    // including those for contacts, appends to it.
+                    // The first lookup starts the suburb grid fresh, a customer's or, when there
+                    // are no customer rows, a contact's; every later lookup appends to it.
                     if (i > 1)
                         GetDataToGrid(grdDiagnostics3, sSQL, true);
                     else
@@ -302,7 +302,7 @@ namespace DBImportUtility
                 for (int i = 1; i < grdDiagnostics2.Rows.Count; i += 1)
                 {
                     sSQL = "SELECT tblSuburbs.fldlngUniqueID, tblSuburbs.fldlngBranchUniqueID, " + Misc.Misc.GlobalClass.SuburbFields + " FROM tblSuburbs " + " WHERE (tblSuburbs.fldlngBranchUniqueID = " + grdDiagnostics2[i, iColumnOffset].ToString() + ")";
-                    GetDataToGrid(grdDiagnostics3, sSQL, true);
+                    GetDataToGrid(grdDiagnostics3, sSQL, i > 1 || grdDiagnostics.Rows.Count > 1);
                 }
                 // Sorted on branch ID for the same reason as the contact grid, since the same
                 // suburb can be reached from many customers and contacts.

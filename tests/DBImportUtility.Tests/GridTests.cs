@@ -57,7 +57,7 @@ namespace DBImportUtility.Tests
             {
                 File.WriteAllText(clsMisc.Instance.DefaultIniFile, sConfig);
             }
-            string[] rows = File.ReadAllText(sSaved).Split(';');
+            string[] rows = File.ReadAllText(sSaved).Split('\n');
             Assert.Equal(3, rows.Length);
             Assert.StartsWith("fldlngUniqueID|fldlngBranchUniqueID|fldlngPropertyID|fldmemComment|fldintOfficeUseOnly|", rows[0]);
             Assert.Contains("|70000901|70000621|Line one  two|", rows[1]);

@@ -57,29 +57,46 @@ namespace DBImportUtility.Tests
             Assert.Contains(lines, line => line.Contains(",70000501,") && line.Contains(",P-EXPORT,") && line.Contains(",\"Brown, Jo\","));
         }
 
+        /// <summary>Exports the flagged jobs, then their customers, contacts and suburbs; the files' data rows.</summary>
+        private string[][] ExportFlaggedJobs()
+        {
+            string[] files = { NewFile("JOB.csv"), NewFile("Customer.csv"), NewFile("MailAddr.csv"), NewFile("Suburbs.csv") };
+            _run.OnUi(() => Press("tblJOB", "btnExport", true), RunFolder.Press<frmEditGrid>("btnGetData", "btnClose"),
+                RunFolder.FileName(files[0]), _run.Ok(), RunFolder.FileName(files[1]), _run.Ok(),
+                RunFolder.FileName(files[2]), _run.Ok(), RunFolder.FileName(files[3]), _run.Ok());
+            return files.Select(sFile => File.ReadAllLines(sFile).Skip(1).ToArray()).ToArray();
+        }
+
         [Fact]
         public void FlaggedJobExportWritesTheirCustomersContactsAndSuburbsOnce()
         {
             _run.Update("INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000601, 'Flagton', 800)",
                 "INSERT INTO tblSuburbs (fldlngBranchUniqueID, fldtxtSuburb, fldintPostCode) VALUES (70000602, 'Plainville', 900)",
                 "INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldtxtCustomerName, fldlngSuburb) VALUES (70000611, 'Payer', 70000601)",
-                "INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldlngSuburb) VALUES (70000621, 'P-FLAG-1', 70000601)",
+                "INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldtxtCustomerName, fldlngSuburb) VALUES (70000612, 'Tenant', 70000601)",
+                "INSERT INTO tblMailAddr (fldlngBranchUniqueID, fldtxtCustomerName, fldlngSuburb) VALUES (70000613, 'Plain payer', 70000602)",
+                "INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldlngSuburb, fldlngTenantID) VALUES (70000621, 'P-FLAG-1', 70000601, 70000612)",
                 "INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldlngSuburb) VALUES (70000622, 'P-FLAG-2', 70000601)",
                 "INSERT INTO tblCustomer (fldlngBranchUniqueID, fldtxtPropertyNumber, fldlngSuburb) VALUES (70000623, 'P-PLAIN', 70000602)",
                 "INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber, fldlngCustuID, fldlngInvoiceTo, fldlngFlags) VALUES (70000631, 'J-FLAG-1', 70000621, 70000611, 8)",
                 "INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber, fldlngCustuID, fldlngInvoiceTo, fldlngFlags) VALUES (70000632, 'J-FLAG-2', 70000622, 70000611, 9)",
                 "INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber, fldlngCustuID, fldlngInvoiceTo, fldlngFlags) VALUES (70000633, 'J-FLAG-3', 70000621, 70000611, 8)",
                 "INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber, fldlngCustuID, fldlngFlags) VALUES (70000634, 'J-PLAIN', 70000623, 0)");
-            string[] files = { NewFile("JOB.csv"), NewFile("Customer.csv"), NewFile("MailAddr.csv"), NewFile("Suburbs.csv") };
-            _run.OnUi(() => Press("tblJOB", "btnExport", true), RunFolder.Press<frmEditGrid>("btnGetData", "btnClose"),
-                RunFolder.FileName(files[0]), _run.Ok(), RunFolder.FileName(files[1]), _run.Ok(),
-                RunFolder.FileName(files[2]), _run.Ok(), RunFolder.FileName(files[3]), _run.Ok());
-            string[] jobs = File.ReadAllLines(files[0]);
-            Assert.Equal(new[] { "J-FLAG-1", "J-FLAG-2", "J-FLAG-3" }, jobs.Skip(1).Select(line => line.Split(',')[19]));
-            string[] customers = File.ReadAllLines(files[1]);
-            Assert.Equal(new[] { "70000621", "70000622" }, customers.Skip(1).Select(line => line.Split(',')[1]));
-            Assert.Equal(new[] { "70000611" }, File.ReadAllLines(files[2]).Skip(1).Select(line => line.Split(',')[1]));
-            Assert.Equal(new[] { "Flagton" }, File.ReadAllLines(files[3]).Skip(1).Select(line => line.Split(',')[3]));
+            string[][] rows = ExportFlaggedJobs();
+            Assert.Equal(new[] { "J-FLAG-1", "J-FLAG-2", "J-FLAG-3" }, rows[0].Select(line => line.Split(',')[19]));
+            Assert.Equal(new[] { "70000621", "70000622" }, rows[1].Select(line => line.Split(',')[1]));
+            // The tenant of a flagged job's customer counts though the job names no contact.
+            Assert.Equal(new[] { "70000611", "70000612" }, rows[2].Select(line => line.Split(',')[1]));
+            Assert.Equal(new[] { "Flagton" }, rows[3].Select(line => line.Split(',')[3]));
+
+            // With no customer rows, the contacts' suburbs start the suburb file.
+            _run.Update("UPDATE tblJOB SET fldlngFlags = 0 WHERE fldlngBranchUniqueID IN (70000631, 70000632, 70000633)",
+                "INSERT INTO tblJOB (fldlngBranchUniqueID, fldtxtJobNumber, fldlngInvoiceTo, fldlngFlags) VALUES (70000635, 'J-FLAG-4', 70000613, 8)");
+            rows = ExportFlaggedJobs();
+            Assert.Equal(new[] { "J-FLAG-4" }, rows[0].Select(line => line.Split(',')[19]));
+            Assert.Empty(rows[1]);
+            Assert.Equal(new[] { "70000613" }, rows[2].Select(line => line.Split(',')[1]));
+            Assert.Equal(new[] { "Plainville" }, rows[3].Select(line => line.Split(',')[3]));
         }
 
         [Fact]
