@@ -36,13 +36,21 @@ namespace DBImportUtility.Tests
             using (clsDatabaseConfirmation DBConfirm = new clsDatabaseConfirmation(C_ConfigFile))
             {
                 Assert.Equal(1, DBConfirm.ConfirmDatabaseExists("EBS08", Master(DBConfirm.SqlConnection)));
+                Assert.Equal(1, DBConfirm.ConfirmDatabaseExists("EBS08", Master(DBConfirm.SqlConnection), true));
+            }
+            string sPlainConfig = Path.Combine(_run.Folder, "Plain.cfg");
+            File.WriteAllText(sPlainConfig, "[EBSPc2]\r\nEBSConnectionString=" + _run.SqlConnection + "\r\n");
+            using (clsDatabaseConfirmation DBConfirm = new clsDatabaseConfirmation(sPlainConfig))
+            {
+                Assert.Equal("EBS07", DBConfirm.InitialCatalog);
+                Assert.Equal(7, DBConfirm.BranchID);
             }
             using (clsDatabaseConfirmation DBConfirm = new clsDatabaseConfirmation(C_ConfigFile))
             {
                 Assert.Equal(0, DBConfirm.ConfirmDatabaseExists("EBS99", Master(DBConfirm.SqlConnection)));
                 string sEBS08 = new SqlConnectionStringBuilder(DBConfirm.SqlConnection) { InitialCatalog = "EBS08" }.ConnectionString;
                 Assert.Equal(1, DBConfirm.ConfirmTablesExists(sEBS08));
-                File.WriteAllText(@"C:\PELRORIX\EBSPc\tblAreaCode.txt", sSchema.Replace(" \r\n)", " ,\r\n\t[fldtxtRegion] [nvarchar] (50) NULL \r\n)"));
+                File.WriteAllText(@"C:\PELRORIX\EBSPc\tblAreaCode.txt", sSchema.Replace(" \r\n)", " ,\r\n\t[fldtxtRegion] [nvarchar] (50) NULL ,\r\n\tCONSTRAINT [PK_tblAreaCode] PRIMARY KEY ([fldlngUniqueID]) \r\n)"));
                 try
                 {
                     Assert.Equal(1, DBConfirm.ConfirmTablesExists(sEBS08));
@@ -96,6 +104,16 @@ namespace DBImportUtility.Tests
                 Assert.Equal("Beta  5 High St Sydney 2000", EBS1.GetFullMailAddress(70000412, true, ""));
                 Assert.Equal("Alias PO Box 12 Darwin 0800", EBS1.GetFullMailAddress(70000411, true, "Alias"));
                 Assert.Equal("", EBS1.GetFullMailAddress(70000499, true, ""));
+                string sTableDefs = File.ReadAllText(@"C:\PELRORIX\ebs3\TableDefs.txt");
+                File.WriteAllText(@"C:\PELRORIX\ebs3\TableDefs.txt", sTableDefs.Replace("TABLENAME=tblMailAddr\r\n", "TABLENAME=tblMailAddr\r\n\r\n"));
+                try
+                {
+                    Assert.Equal("Beta  5 High St Sydney 2000", EBS1.GetFullMailAddress(70000412, true, ""));
+                }
+                finally
+                {
+                    File.WriteAllText(@"C:\PELRORIX\ebs3\TableDefs.txt", sTableDefs);
+                }
                 Assert.Equal("Ann Ng", EBS1.GetEmployeeName(70000421));
                 Assert.Equal("Bo Li", EBS1.GetEmployeeName(70000422));
                 Assert.Equal("", EBS1.GetEmployeeName(70000499));
@@ -120,6 +138,19 @@ namespace DBImportUtility.Tests
                 Assert.Equal("EBS07", EBS1.InitialCatalog);
                 Assert.DoesNotContain("PROVIDER", EBS1.SqlConnection.ToUpper());
                 Assert.Equal(0, EBS1.GetDataItem("tblEmployee", "fldtxtFirstName", 0).Length);
+            }
+            string sConfig = File.ReadAllText(@"C:\PELRORIX\ebs3\EBS3.cfg");
+            File.WriteAllText(@"C:\PELRORIX\ebs3\EBS3.cfg", "[EBSPc]\r\nEBSConnectionString=" + _run.SqlConnection + "\r\n");
+            try
+            {
+                using (clsEBSInterface EBS1 = new clsEBSInterface())
+                {
+                    Assert.Equal("EBS07", EBS1.InitialCatalog);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(@"C:\PELRORIX\ebs3\EBS3.cfg", sConfig);
             }
         }
     }

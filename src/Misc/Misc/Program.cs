@@ -166,36 +166,33 @@ namespace EBSInterface
             // OLE DB style strings carry a Provider keyword that SqlConnection rejects, so that
             // part is removed and the rest is rebuilt. The catalog is taken from "Initial Catalog"
             // or "Database".
-            if (this.m_sSqlConnection.ToUpper().IndexOf("PROVIDER") > -1)
+            string sTemp = "";
+            // Empty parts such as the one after a trailing ';' are dropped, and every kept
+            // part gets a ';' appended again.
+            foreach (string s in this.m_sSqlConnection.Split(';'))
             {
-                string sTemp = "";
-                // Empty parts such as the one after a trailing ';' are dropped, and every kept
-                // part gets a ';' appended again.
-                foreach (string s in this.m_sSqlConnection.Split(';'))
+                if (s.Trim().ToUpper().IndexOf("PROVIDER") > -1)
                 {
-                    if (s.Trim().ToUpper().IndexOf("PROVIDER") > -1)
+                    continue;
+                }
+                else if (s.Length > 0)
+                {
+                    if (s.Trim().ToUpper().IndexOf("INITIAL CATALOG") > -1)
                     {
-                        continue;
+                        // Everything after the first '=' is kept, surrounding spaces included,
+                        // so "Initial Catalog = X" gives " X".
+                        this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
                     }
-                    else if (s.Length > 0)
+                    else if (s.Trim().ToUpper().IndexOf("DATABASE") > -1)
                     {
-                        if (s.Trim().ToUpper().IndexOf("INITIAL CATALOG") > -1)
-                        {
-                            // Everything after the first '=' is kept, surrounding spaces included,
-                            // so "Initial Catalog = X" gives " X".
-                            this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
-                        }
-                        else if (s.Trim().ToUpper().IndexOf("DATABASE") > -1)
-                        {
-                            this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
-                        }
-                        sTemp = sTemp + s + ";";
+                        this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
                     }
-
+                    sTemp = sTemp + s + ";";
                 }
 
-                this.m_sSqlConnection = sTemp;
             }
+
+            this.m_sSqlConnection = sTemp;
             // Create Connection
             this._cn = new System.Data.SqlClient.SqlConnection(this.m_sSqlConnection);
             this._dsData = new System.Data.DataSet();
@@ -247,19 +244,21 @@ namespace EBSInterface
         }
 
         /// <summary>
-        /// Returns the position of the first definition line whose first element matches, ignoring
-        /// case and surrounding spaces, or -1 if none matches. The result is used as a column
-        /// index, so it relies on the SELECT list order matching the definition order.
+        /// Returns the column of the first definition line whose first element matches, ignoring
+        /// case and surrounding spaces, or -1 if none matches. Lines of three characters or fewer
+        /// are left out of the SELECT list, so they are not counted.
         /// </summary>
         private int GetFieldNameOffset(System.Collections.Generic.List<string[]> TableFields, string sFieldNameWanted)
         {
             //Given a List of arrays of the fields and the required field name return the offset of the required field
+            int iOffset = 0;
             for (int i = 0; i < TableFields.Count; i++)
             {
                 if (TableFields[i][0].ToUpper().Trim().ToString() == sFieldNameWanted.ToUpper().Trim())
                 {
-                    return i;
+                    return iOffset;
                 }
+                if (TableFields[i][0].Length > 3) iOffset++;
             }
             return -1;
         }
@@ -274,8 +273,7 @@ namespace EBSInterface
             for (int i = 0; i < TableFields.Count; i++)
             {
                 // Names of three characters or fewer are skipped, and column positions in the
-                // result follow this order. GetFieldNameOffset counts every definition line, so
-                // field offsets only line up when no line is skipped.
+                // result follow this order, as GetFieldNameOffset counts them.
                 if (TableFields[i][0].Length > 3) SQL = SQL + TableFields[i][0] + ",";
             }
             // Drops the trailing comma. If no field name is longer than three characters, this
@@ -586,39 +584,35 @@ namespace DatabaseConfirmation
             {
                 this._sSqlConnection = Misc.Misc.clsMisc.Instance.IniReadValue("EBSPc2", "EBSConnectionString", sConfigFile);
 
-                // Same Provider stripping as clsEBSInterface. The data source and catalog are only
-                // read here when Provider is present, so a plain SqlClient string leaves both
-                // empty and the branch lookup below throws.
-                if (this._sSqlConnection.ToUpper().IndexOf("PROVIDER") > -1)
+                // Same Provider stripping as clsEBSInterface. The data source and catalog are read
+                // whether or not the string has a Provider part.
+                string sTemp = "";
+                foreach (string s in this._sSqlConnection.Split(';'))
                 {
-                    string sTemp = "";
-                    foreach (string s in this._sSqlConnection.Split(';'))
+                    if (s.Trim().ToUpper().IndexOf("PROVIDER") > -1)
                     {
-                        if (s.Trim().ToUpper().IndexOf("PROVIDER") > -1)
+                        continue;
+                    }
+                    else if (s.Length > 0)
+                    {
+                        if (s.Trim().ToUpper().IndexOf("DATA SOURCE") > -1)
                         {
-                            continue;
+                            this._DataSource = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
                         }
-                        else if (s.Length > 0)
+                        if (s.Trim().ToUpper().IndexOf("INITIAL CATALOG") > -1)
                         {
-                            if (s.Trim().ToUpper().IndexOf("DATA SOURCE") > -1)
-                            {
-                                this._DataSource = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
-                            }
-                            if (s.Trim().ToUpper().IndexOf("INITIAL CATALOG") > -1)
-                            {
-                                this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
-                            }
-                            else if (s.Trim().ToUpper().IndexOf("DATABASE") > -1)
-                            {
-                                this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
-                            }
-                            sTemp = sTemp + s + ";";
+                            this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
                         }
-
+                        else if (s.Trim().ToUpper().IndexOf("DATABASE") > -1)
+                        {
+                            this._sInitialCatalog = s.Substring(s.IndexOf("=") + 1, s.Length - s.IndexOf("=") - 1);
+                        }
+                        sTemp = sTemp + s + ";";
                     }
 
-                    this._sSqlConnection = sTemp;
                 }
+
+                this._sSqlConnection = sTemp;
             }
             else
             {
@@ -654,7 +648,7 @@ namespace DatabaseConfirmation
 
         /// <summary>
         /// For each schema line that contains "fld" after its first character, the column name is
-        /// taken up to the first ']'. Any column not yet in the table is added with an ALTER TABLE
+        /// taken up to the next ']'. Any column not yet in the table is added with an ALTER TABLE
         /// built from that line, minus its trailing comma. Returns 0 on the first failure after
         /// showing a message, otherwise 1.
         /// </summary>
@@ -669,7 +663,7 @@ namespace DatabaseConfirmation
                     int iStart = lines[i].IndexOf("fld");
                     // Needs a ']' after the "fld" text on the same line. Without it, the length
                     // goes negative and Substring throws.
-                    int iFinish = lines[i].IndexOf("]");
+                    int iFinish = lines[i].IndexOf("]", iStart);
                     string FieldName = lines[i].Substring(iStart, iFinish - iStart);
                     // Column metadata is fetched again on every field line, so the check sees
                     // columns added earlier in this loop. It needs the connection to be open
@@ -747,8 +741,8 @@ namespace DatabaseConfirmation
                             return 0;
                         }
                         // Run even when the table already existed, so tables created by older
-                        // schemas get their new columns. Its result is ignored.
-                        ValidateFields(lines[i], sTableSchema);
+                        // schemas get their new columns. A failure there stops the check with 0.
+                        if (ValidateFields(lines[i], sTableSchema) == 0) return 0;
                     }
                     else
                     {
@@ -763,8 +757,12 @@ namespace DatabaseConfirmation
 
         public int ConfirmDatabaseExists(string sDatabasename, string sBaseConnectionString)
         {
-            // Setting ConnectionString throws if the connection is open from an earlier call. The
-            // method does not close it first.
+            // ConnectionString can only be changed while the connection is closed, and an earlier
+            // call leaves it open.
+            if (this._cn.State != System.Data.ConnectionState.Closed)
+            {
+                this._cn.Close();
+            }
             this._cn.ConnectionString = sBaseConnectionString;
 
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
@@ -804,6 +802,10 @@ namespace DatabaseConfirmation
         public int ConfirmDatabaseExists(string sDatabasename, string sBaseConnectionString, bool bCreate)
         {
             //Must Create the Database Oterwise
+            if (this._cn.State != System.Data.ConnectionState.Closed)
+            {
+                this._cn.Close();
+            }
             this._cn.ConnectionString = sBaseConnectionString;
 
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
