@@ -463,7 +463,7 @@ namespace Misc
                     {
                         dtDate = dtDate.AddYears((int)Math.Truncate(dYears));
                     }
-                    dYears = dYears - Math.Truncate(dYears);
+                    dFraction = dYears - Math.Truncate(dYears);
                     if (dFraction != 0)
                     {
                         MessageBox.Show("Fractions of years is implemented");

@@ -51,7 +51,7 @@ namespace Misc.Misc
         public static decimal ToDecimal(this string value)
         {
             decimal num = 0;
-            Decimal.TryParse(clsMisc.Val(value).ToString(), out num);
+            Decimal.TryParse(clsMisc.Val(value).ToString(), System.Globalization.NumberStyles.Float, null, out num);
             return num;
         }
     }

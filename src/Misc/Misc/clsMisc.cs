@@ -288,8 +288,8 @@ namespace Misc.Misc
 
         /// <summary>
         /// Keeps only the leading run of digits, spaces and one optional point, e.g. "12.5kg" gives
-        /// 12.5. Text with no leading digit, including a leading minus sign, gives 0. The pattern
-        /// is anchored, so there is at most one match.
+        /// 12.5, and drops the spaces, so "1 234" gives 1234. Text with no leading digit, including a
+        /// leading minus sign, gives 0. The pattern is anchored, so there is at most one match.
         /// </summary>
         public static double            Val(String value)
         {
@@ -302,7 +302,7 @@ namespace Misc.Misc
                 str_num += match.ToString();
             }
             if (str_num.Trim() == "") str_num = "0";
-            return Convert.ToDouble(str_num);
+            return Convert.ToDouble(Regex.Replace(str_num, @"\s", ""));
         }
 
         public static double            Val(object value)
