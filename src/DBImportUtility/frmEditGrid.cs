@@ -108,13 +108,13 @@ namespace DBImportUtility
         }
 
         /// <summary>
-        /// Flag bit 1 skips the export and closes with ReturnVal 0. Cancelling the first dialog
-        /// sets ReturnVal 1. Cancelling one of the later job dialogs hides the form without setting
-        /// ReturnVal, leaving whatever value it held before.
+        /// In import mode the export is skipped and the form closes with ReturnVal 0. Cancelling
+        /// the first dialog sets ReturnVal 1. Cancelling one of the later job dialogs hides the form
+        /// without setting ReturnVal, leaving whatever value it held before.
         /// </summary>
         private void btnClose_Click(object sender, System.EventArgs e)
         {
-            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, 1))
+            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, (int)enFlags.eImportMode))
             {
                 _iReturnVal = 0;
                 this.Hide();
@@ -146,7 +146,7 @@ namespace DBImportUtility
             }
             MessageBox.Show("Exported to " + SFD.FileName);
 
-            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, 2))
+            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, (int)enFlags.eFlaggedForExportOnly))
             {
                 // Export was a job, now do customers, mailaddr and suburbs
                 SFD = new SaveFileDialog();
@@ -211,10 +211,10 @@ namespace DBImportUtility
                 if (_sSqlQuery.IndexOf("tblPropertyComments") >= 0)
                     rules.CleanGridData(1, grdData);
             }
-            // Flag bit 2 marks a job export. Customers, contacts and suburbs linked to flagged
-            // jobs are then gathered into the three diagnostics grids, which btnClose_Click saves
-            // as extra files.
-            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, 2))
+            // On a flagged job export the customers, contacts and suburbs linked to flagged jobs
+            // are gathered into the three diagnostics grids, which btnClose_Click saves as extra
+            // files.
+            if (Misc.Misc.clsMisc.BitValueL(_int32Flags, (int)enFlags.eFlaggedForExportOnly))
             {
                 // This is a job, so get customer/mailaddr etc
 
