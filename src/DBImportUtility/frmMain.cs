@@ -22,7 +22,7 @@ namespace DBImportUtility
             { "tblPropertyComments", GlobalClass.PropertyComments },
             { "tblJobService", GlobalClass.JobServiceFields },
             { "tblTreatment", GlobalClass.TreatmentFields },
-            { "tblEmployee", GlobalClass.EmployeesbFields },
+            { "tblEmployee", GlobalClass.EmployeeFields },
             { "tblMarketCode", GlobalClass.MarketCodeFields },
             { "tblJobCat", GlobalClass.JobCategoryFields },
             { "tblAreaCode", GlobalClass.AreaCodeFields },

@@ -208,11 +208,9 @@ namespace Misc
             }
 
             /// <summary>
-            /// The name is used as it stands by callers, so renaming it means changing every
-            /// reference. The list includes fldtxtPassword, so any query built from it reads that
-            /// column too.
+            /// The list includes fldtxtPassword, so any query built from it reads that column too.
             /// </summary>
-            public static string EmployeesbFields
+            public static string EmployeeFields
             {
                 get
                 {
