@@ -122,13 +122,9 @@ namespace DBImportUtility
             // parse uses the current culture, but this date reads the same either way.
             if (dateCreationDate == DateTime.Parse("01/01/1980")) dateCreationDate = DateTime.Now;
             
-            long lBillToCompanyUniqueID;
-
             using (clsEBSInterface EBSSql = new clsEBSInterface(_sSqlConnection))
             {
                 // The invoice-to ID is stored as the mail address ID of the new row.
-                lBillToCompanyUniqueID = lInvoiceToUniqueID;
-
                 EBSSql.EBSDataUpdate("INSERT INTO tblTransactions ( "
                                        + "fldlngSourceTableID, fldtxtSourceTableName"
                                        + ", fldlngCustomerUniqueID, fldlngMailAddressUniqueID"
@@ -145,7 +141,7 @@ namespace DBImportUtility
                                        + ", fldlngCreatedBy"
                                        + ") VALUES ("
                                        + lJobID + ", 'tblJob'"
-                                       + ", " + lCustomerUniqueID + ", " + lBillToCompanyUniqueID
+                                       + ", " + lCustomerUniqueID + ", " + lInvoiceToUniqueID
                                        + ", " + lJobID
                                        + ", '" + SqlText(sInvoiceNumber) + "'"
                                        + ", 0,'" + SqlText(sOrderNumber) + "', '" + SqlText(sReferenceNumber) + "'"
@@ -160,7 +156,7 @@ namespace DBImportUtility
 
                 // Runs after the insert because it works from the highest existing record, which
                 // is assumed to be the row just inserted. The return value is not used.
-                int iRetVal = EBSSql.UpdateEBSBranchUniqueIDUsingMAXRecord("tblTransactions", _iEBS3BranchID);
+                EBSSql.UpdateEBSBranchUniqueIDUsingMAXRecord("tblTransactions", _iEBS3BranchID);
                 
             }
 

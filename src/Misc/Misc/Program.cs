@@ -254,7 +254,7 @@ namespace EBSInterface
             int iOffset = 0;
             for (int i = 0; i < TableFields.Count; i++)
             {
-                if (TableFields[i][0].ToUpper().Trim().ToString() == sFieldNameWanted.ToUpper().Trim())
+                if (TableFields[i][0].ToUpper().Trim() == sFieldNameWanted.ToUpper().Trim())
                 {
                     return iOffset;
                 }
@@ -765,12 +765,9 @@ namespace DatabaseConfirmation
             }
             this._cn.ConnectionString = sBaseConnectionString;
 
-            System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
-            // The count runs through a separate adapter. The database name is passed as a
+            // The count runs through an adapter. The database name is passed as a
             // parameter, so it never becomes part of the SQL text.
             string sSQL = "USE master SELECT Count(*) FROM sys.databases WHERE [name] = @DatabaseName";
-            cmd.CommandText = sSQL;
-            cmd.Connection = this._cn;
             if (this._cn.State == System.Data.ConnectionState.Closed)
             {
                 this._cn.Open();
@@ -778,9 +775,8 @@ namespace DatabaseConfirmation
             try
             {
 
-                System.Data.SqlClient.SqlDataAdapter _dAdapt = null;
                 System.Data.DataSet _dsData = new System.Data.DataSet();
-                _dAdapt = new System.Data.SqlClient.SqlDataAdapter(sSQL, this._cn);
+                System.Data.SqlClient.SqlDataAdapter _dAdapt = new System.Data.SqlClient.SqlDataAdapter(sSQL, this._cn);
                 _dAdapt.SelectCommand.Parameters.AddWithValue("@DatabaseName", sDatabasename ?? string.Empty);
                 _dAdapt.Fill(_dsData, "DBExistsData");
                 if (_dsData != null && _dsData.Tables["DBExistsData"].Rows.Count > 0 && System.Convert.ToInt32(_dsData.Tables["DBExistsData"].Rows[0][0]) > 0)

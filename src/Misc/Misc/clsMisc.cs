@@ -275,14 +275,14 @@ namespace Misc.Misc
         public String                   IniReadValue(String sSection, String sKey)
         {
             StringBuilder   temp            = new StringBuilder(255);
-            int             i               = GetPrivateProfileString(sSection, sKey, "", temp, 255, m_sDefaultIniFile);
+            GetPrivateProfileString(sSection, sKey, "", temp, 255, m_sDefaultIniFile);
             return temp.ToString();
         }
 
         public String                   IniReadValue(String sSection, String sKey, String sIniFile)
         {
             StringBuilder   temp            = new StringBuilder(255);
-            int             i               = GetPrivateProfileString(sSection, sKey, "", temp, 255, sIniFile);
+            GetPrivateProfileString(sSection, sKey, "", temp, 255, sIniFile);
             return temp.ToString();
         }
 
@@ -871,7 +871,7 @@ namespace Misc.Misc
             // Bits above 31 leave the value unchanged. A negative Bit makes Math.Pow return a
             // fraction that casts to 0, so the value is unchanged too.
             if (Bit < 31)
-                return (uint)(LongIn & ~((uint)Math.Pow(2, Bit)));
+                return LongIn & ~((uint)Math.Pow(2, Bit));
             else if (Bit == 31)
                 return LongIn & 0x7FFFFFFF;
             else
@@ -888,7 +888,7 @@ namespace Misc.Misc
         {
             // Bit 31 uses the literal 0x80000000. Out-of-range bits return LongIn as it is.
             if (Bit < 31)
-                return (uint)(LongIn | (uint)Math.Pow(2, Bit));
+                return LongIn | (uint)Math.Pow(2, Bit);
             else if (Bit == 31)
                 return LongIn | 0x80000000;
             else
@@ -905,7 +905,7 @@ namespace Misc.Misc
         {
             // Out-of-range bits return LongIn unchanged.
             if (Bit < 31)
-                return (uint)(LongIn ^ (uint)Math.Pow(2, Bit));
+                return LongIn ^ (uint)Math.Pow(2, Bit);
             else if (Bit == 31)
                 return LongIn ^ 0x80000000;
             else
