@@ -808,7 +808,7 @@ namespace Misc.Misc
                 }
                 return 0;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return 1;
